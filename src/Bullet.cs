@@ -25,9 +25,8 @@ public class Bullet : MonoBehaviour
     void Update()
     {   
         transform.Translate(Vector3.forward* Speed * Time.deltaTime);
-        // Range counts only the rise in world z since spawn: with initalPos.z at 2 and Range at
-        // 10, the bullet is removed once z reaches 12.
-        if(transform.position.z - initalPos.z >= Range)
+        // Range counts the distance from where the bullet started, whichever way it flies.
+        if(Vector3.Distance(transform.position, initalPos) >= Range)
         {
             Destroy(gameObject);
         }

@@ -48,6 +48,7 @@ public class Enemy : DestructibleObject
         animator.SetTrigger("Die");
         UserInterface.instance.UpdateEXPBar(EXP);
         if (ai.isBoss) LevelGenerate.instance.finalStep.SetActive(true);
+        Instantiate(Spoils[Random.Range(0, Spoils.Length)], transform.position, Quaternion.identity);
         // The delay lets the Die animation play before the counter is updated and the body is
         // destroyed.
         Invoke("ClearBody", 1f);

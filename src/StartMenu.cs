@@ -34,9 +34,8 @@ public class StartMenu : MonoBehaviour
 
     public void ExitGame()
     {
+        FadePanel.gameObject.SetActive(true);
         StartCoroutine(Fade(Color.clear, Color.black, 2f));
-        // The fade panel is not activated here, so the fade only shows if the panel is already
-        // active.
         Invoke("QuitGame", 3f);
     }
 
