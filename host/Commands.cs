@@ -102,6 +102,8 @@ public static class Commands
         else
         {
             Console.WriteLine("clicked " + name);
+            // The click came in this frame's input: what it destroyed is gone before the next frame.
+            Engine.EndOfFrame();
             Frames(0);
         }
     }
@@ -117,6 +119,7 @@ public static class Commands
             Console.WriteLine($"slider {slider.name}: {slider.value.ToString(Invariant)} / {slider.maxValue.ToString(Invariant)}");
         foreach (var field in Live<TMP_InputField>()) Console.WriteLine($"field {field.name}: {field.text}");
         foreach (var dropdown in Live<TMP_Dropdown>()) Console.WriteLine($"dropdown {dropdown.name}: {dropdown.value}");
+        foreach (var fade in Live<Image>().Where(i => i.name == "FadePanel")) Console.WriteLine("fade " + fade.color);
         var sound = SoundManager.instance;
         if (sound != null)
         {
@@ -137,6 +140,8 @@ public static class Commands
             Console.WriteLine($"player {Place(player.transform.position)} health {Build.Get(player.GetComponent<Player>(), "Health")}");
         foreach (var enemy in Live<Enemy>())
             Console.WriteLine($"{(enemy.GetComponent<EnemyAI>().isBoss ? "boss" : "enemy")} {enemy.name.Replace("(Clone)", "")} {Place(enemy.transform.position)} health {Build.Get(enemy, "Health")}");
+        foreach (var o in Engine.Objects.Where(o => o.activeInHierarchy && (o.tag == "Steps" || o.tag == "NPC")))
+            Console.WriteLine($"{(o.tag == "NPC" ? "trader" : "exit")} {Place(o.tag == "NPC" ? o.transform.position : o.transform.position + new Vector3(-1.5f, 0, 1.5f))}");
         // Floors, walls and the exit stand at a tile's corner; characters and obstacles at its middle.
         var cells = new Dictionary<(int, int), char>();
         void Mark(Vector3 p, char c, bool middle)

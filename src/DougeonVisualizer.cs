@@ -159,6 +159,8 @@ public class DougeonVisualizer : MonoBehaviour
             } else
             {
                 GameObject.FindGameObjectWithTag("Player").transform.position = position + fixPos;
+                // The moved player takes the node it now stands on, not an index from the last floor.
+                GameObject.FindGameObjectWithTag("Player").GetComponent<Player>().currentNodeIndex = graphNodes.FindIndex(node => node.transform.position == position + fixPos);
             }
         }
 

@@ -83,6 +83,8 @@ public class UserInterface : MonoBehaviour
 
     public void RestartGame()
     {
+        // Restarting from the paused settings menu must not carry timeScale 0 into the new game.
+        Time.timeScale = 1;
         SoundManager.instance.StopPlaySound();
         SceneManager.LoadScene(1);
     }
