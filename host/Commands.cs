@@ -137,7 +137,7 @@ public static class Commands
     {
         var player = GameObject.FindGameObjectWithTag("Player");
         if (player != null)
-            Console.WriteLine($"player {Place(player.transform.position)} health {Build.Get(player.GetComponent<Player>(), "Health")}");
+            Console.WriteLine($"player {Place(player.transform.position)} health {Build.Get(player.GetComponent<Player>(), "Health")}, bar {UserInterface.instance.HealthFill.color}");
         foreach (var enemy in Live<Enemy>())
             Console.WriteLine($"{(enemy.GetComponent<EnemyAI>().isBoss ? "boss" : "enemy")} {enemy.name.Replace("(Clone)", "")} {Place(enemy.transform.position)} health {Build.Get(enemy, "Health")}");
         foreach (var o in Engine.Objects.Where(o => o.activeInHierarchy && (o.tag == "Steps" || o.tag == "NPC")))
