@@ -204,4 +204,124 @@ public class JobTests
         Assert.DoesNotContain("sound Stab", output);
         Assert.InRange((int)Build.Get(boss, "EnemyType"), 1, 3);
     }
+
+    [Fact]
+    public void J10_AHitShowsTheEffectAndDeathHappensOnceThenTheBodyGoes()
+    {
+        Enter("Battle");
+        var enemy = Arena(All<Enemy>()[0].gameObject).GetComponent<Enemy>();
+        GunSystem.instance.BulletDamage = 3;
+        var output = Shoot(enemy.transform.position, 1.2f);
+        Assert.True(Count(output, "sound EnemyHit") > 1);
+        Assert.Contains(All<Transform>(), t => t.name == "HitEffect(Clone)");
+        Assert.Equal(1, Count(output, "sound Cry"));
+        Assert.Equal("30 / 100", UserInterface.instance.EXPText.text);
+        Assert.Equal(3, LevelGenerate.instance.EnemyCounter);
+        Run("wait 0.5");
+        Assert.True(enemy == null);
+        Assert.Equal("2", UserInterface.instance.EnemyLeft.text);
+        LevelGenerate.instance.NextLevel(3);
+        Run("wait 0.1");
+        All<EnemyAI>().Single(e => e.isBoss).GetComponent<Enemy>().TakeDamage(100);
+        Assert.True(LevelGenerate.instance.finalStep.activeSelf);
+    }
+
+    [Fact]
+    public void J11_ThePlayerIsHurtHealedAndKilledThenRestartAndMainMenuWork()
+    {
+        Enter("Battle");
+        ThePlayer.TakeDamage(60);
+        Assert.Equal(("40 / 100", 40f, Color.red), (UserInterface.instance.HealthText.text, UserInterface.instance.HealthBar.value, UserInterface.instance.HealthFill.color));
+        ThePlayer.Heal(30);
+        Assert.Equal(("70 / 100", Color.green), (UserInterface.instance.HealthText.text, UserInterface.instance.HealthFill.color));
+        ThePlayer.TakeDamage(100);
+        Assert.False(Music.isPlaying);
+        Assert.True(UserInterface.instance.EndPage.activeSelf);
+        var place = ThePlayer.transform.position;
+        Run("hold W 1");
+        Assert.True(place == ThePlayer.transform.position);
+        Run("wait 3");
+        Assert.True(ThePlayer == null);
+        Run("click Restart", "wait 4");
+        Assert.Equal(1, Engine.Scene);
+        OpenStage();
+        ThePlayer.TakeDamage(100);
+        Assert.Contains("scene 0", Run("click Main Menu"));
+    }
+
+    [Fact]
+    public void J12_TheExitPausesAndAsksThenNextFloorLeadsOnToTheWinPage()
+    {
+        Start();
+        Run("click Start", "wait 4");
+        for (int floor = 0; floor < 5; floor++)
+        {
+            OpenStage();
+            if (floor == 4) All<EnemyAI>().Single(e => e.isBoss).GetComponent<Enemy>().TakeDamage(100);
+            Touch("Steps");
+            Assert.Equal((0f, true), (Time.timeScale, UserInterface.instance.ReminderMenu.activeSelf));
+            if (floor == 0)
+            {
+                Run("click Stay");
+                Assert.Equal((1f, false), (Time.timeScale, UserInterface.instance.ReminderMenu.activeSelf));
+                ThePlayer.transform.position += new Vector3(0, 0, 10);
+                Run("wait 0.1");
+                Touch("Steps");
+            }
+            var output = Run("click Next Floor");
+            Assert.True(UserInterface.instance.MapBackground.activeSelf);
+            Assert.Equal(floor == 4, UserInterface.instance.WinPage.activeSelf);
+            Assert.Equal(floor == 4, output.Contains("sound Victory"));
+        }
+    }
+
+    [Fact]
+    public void J13_TheTraderSellsUpgradesForLevels()
+    {
+        Enter("Resource", 3);
+        Touch("NPC");
+        Assert.Equal((0f, true), (Time.timeScale, UserInterface.instance.TradeMenu.activeSelf));
+        Assert.Contains("sound Cancel", Run("click Power Up"));
+        Assert.Equal(1, GunSystem.instance.BulletDamage);
+        UserInterface.instance.UpdateEXPBar(2400);
+        Run("click Power Up", "click Clip Up");
+        Assert.Equal((2, 11, "20"), (GunSystem.instance.BulletDamage, GunSystem.instance.ClipSize, UserInterface.instance.CurrentLevel.text));
+        Assert.Contains("sound Confirm", Run("click Double Shot", "click Penetrating"));
+        Assert.True(GunSystem.instance.DoubleShoot && GunSystem.instance.Penetrating);
+        Assert.Equal("0", UserInterface.instance.CurrentLevel.text);
+        Assert.DoesNotContain("Double Shot", Run("show"));
+        Run("click Leave");
+        Assert.Equal((1f, false), (Time.timeScale, UserInterface.instance.TradeMenu.activeSelf));
+    }
+
+    [Fact]
+    public void J14_SettingsPausesAndResumesRestartsOrGoesBackToTheMenu()
+    {
+        Enter("Battle");
+        Run("click Settings");
+        Assert.Equal((0f, true), (Time.timeScale, UserInterface.instance.SettingMenu.activeSelf));
+        Run("click Resume");
+        Assert.Equal((1f, false), (Time.timeScale, UserInterface.instance.SettingMenu.activeSelf));
+        Run("click Settings", "click Restart", "wait 4");
+        Assert.Equal(1, Engine.Scene);
+        Assert.True(ThePlayer == null);
+        OpenStage();
+        Assert.NotNull(ThePlayer);
+        Run("click Settings", "click Main Menu", "wait 0.1");
+        Assert.Equal(0, Engine.Scene);
+        Assert.Equal("Menu", Music.clip.name);
+    }
+
+    [Fact]
+    public void J15_TextMeshProSamplesValidateAndReportSelections()
+    {
+        Start();
+        Run("load 2");
+        Assert.Contains("Digits: 12", Run("type Digits a1 b2"));
+        Assert.Contains("Phone: (123) 456-7890", Run("type Phone 1234567890"));
+        Run("click Show Selection");
+        Assert.Equal("Error: Please make a selection", Named("Result").GetComponent<TMPro.TMP_Text>().text);
+        Run("pick Dropdown 1", "pick Placeholder Dropdown 2", "click Show Selection");
+        Assert.Equal("Selected values:\n1 - 2", Named("Result").GetComponent<TMPro.TMP_Text>().text);
+    }
 }

@@ -54,6 +54,15 @@ public static class Play
     public static AudioSource Effects => (AudioSource)Build.Get(SoundManager.instance, "effectSource");
     public static int Count(string output, string line) => output.Split('\n').Count(l => l.Trim() == line);
 
+    /// <summary>Clicks the first open stage of the map, by its label and number among its namesakes.</summary>
+    public static string OpenStage()
+    {
+        var buttons = All<LevelButton>();
+        var open = buttons.First(b => b.GetComponent<Button>().interactable);
+        var n = buttons.Where(b => b.Title.text == open.Title.text).ToList().IndexOf(open) + 1;
+        return Run($"click {open.Title.text} {n}", "wait 0.1");
+    }
+
     /// <summary>Stands the player on the exit (or on any object with the tag) and runs a frame.</summary>
     public static string Touch(string tag)
     {
