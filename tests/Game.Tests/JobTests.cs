@@ -31,6 +31,7 @@ public class JobTests
         Assert.Contains("sound Confirm", Run("click Close"));
         Assert.False(Named("SettingsPanel").activeSelf);
         Run("click Exit", "wait 2.1");
+        Assert.True(Named("FadePanel").activeSelf);
         Assert.Equal(Color.black, Named("FadePanel").GetComponent<Image>().color);
         Assert.False(Engine.Quitting);
         Assert.EndsWith("quit", Run("wait 1").Trim());

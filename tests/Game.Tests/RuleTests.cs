@@ -158,6 +158,8 @@ public class RuleTests
         var path = enemy.currentPath;
         Assert.Equal(ThePlayer.currentNodeIndex, path.Last());
         for (int i = 1; i < path.Count; i++) Assert.Contains(path[i], nodes[path[i - 1]].GetComponent<LinkedNodes>().linkedNodes);
+        LevelGenerate.instance.NextLevel(1);
+        Assert.True(ThePlayer.transform.position == One<WaypointGraph>().graphNodes[ThePlayer.currentNodeIndex].transform.position);
     }
 
     [Fact]
