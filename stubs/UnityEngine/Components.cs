@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        public bool enabled = true;
         public Vector3 center;
         internal Vector3 WorldCenter => transform.position + transform.rotation * center;
         internal virtual Vector3 Extents => Vector3.zero;
@@ -68,7 +67,7 @@ namespace UnityEngine
         internal static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
         static List<Collider> LiveColliders() =>
-            Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).ToList();
 
         static Rigidbody Body(Collider c)
         {
