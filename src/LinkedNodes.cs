@@ -18,7 +18,7 @@ public class LinkedNodes : MonoBehaviour
         {
             foreach (var direction in Direction3D.cardinalDirectionsList)
             {
-                if (node != gameObject && node.transform.position == transform.position + direction)
+                if (node.transform.position == transform.position + direction)
                 {
                     linkedNodes.Add(node.GetComponent<LinkedNodes>().index);
                 }
