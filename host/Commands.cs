@@ -111,7 +111,7 @@ public static class Commands
     static void Show()
     {
         Console.WriteLine("scene " + Engine.Scene + (Time.timeScale == 0 ? " (paused)" : ""));
-        foreach (var text in Live<TMP_Text>().Where(t => t.text != "" && !(t.transform.parent?.GetComponent<Button>() != null)))
+        foreach (var text in Live<TMP_Text>().Where(t => t.text != "" && (t.transform.parent == null || t.transform.parent.GetComponent<Button>() == null)))
             Console.WriteLine($"text {text.name}: {text.text.Replace("\n", " | ")}");
         var buttons = Live<Button>().Select(b => Label(b) + (b.interactable ? "" : " (locked)"));
         Console.WriteLine("buttons: " + string.Join(", ", buttons));

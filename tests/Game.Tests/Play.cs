@@ -28,13 +28,12 @@ public static class Play
         return output.ToString();
     }
 
-    public static string Start(int seed = 1)
+    public static void Start(int seed = 1)
     {
         var console = Console.Out;
         Console.SetOut(TextWriter.Null);
         Program.Start(seed);
         Console.SetOut(console);
-        return "";
     }
 
     /// <summary>From the start menu into the game, then the first stage of that kind (seed 1 opens with a battle, 3 with a resource stage).</summary>
