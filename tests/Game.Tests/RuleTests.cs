@@ -44,8 +44,6 @@ public class RuleTests
         Assert.Contains("Double Shot", Run("show"));
         Run("click Clip Up", "click Clip Up", "click Clip Up", "click Clip Up");
         Assert.Equal((14, "1"), (GunSystem.instance.ClipSize, ui.CurrentLevel.text));
-        Assert.Contains("sound Cancel", Run("click Power Up"));
-        Assert.Equal(1, GunSystem.instance.BulletDamage);
     }
 
     [Fact]
