@@ -202,8 +202,8 @@ public class UserInterface : MonoBehaviour
             EXPBar.value = 0;
             Level += 1;
         }
-        EXPBar.value = currentExp;
-        EXPText.text = currentExp.ToString() + " / " + EXPBar.maxValue.ToString();
+        EXPBar.value += currentExp;
+        EXPText.text = EXPBar.value.ToString() + " / " + EXPBar.maxValue.ToString();
         CurrentLevel.text = Level.ToString();
     }
 

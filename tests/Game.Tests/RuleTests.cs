@@ -32,18 +32,21 @@ public class RuleTests
     {
         Enter("Resource", 3);
         var ui = UserInterface.instance;
-        ui.UpdateEXPBar(80);
+        ui.UpdateEXPBar(30);
+        ui.UpdateEXPBar(30);
+        Assert.Equal(("60 / 100", "0"), (ui.EXPText.text, ui.CurrentLevel.text));
+        ui.UpdateEXPBar(20);
         ui.UpdateEXPBar(50);
         Assert.Equal(("30 / 100", "1"), (ui.EXPText.text, ui.CurrentLevel.text));
         ui.UpdateEXPBar(270);
         Assert.Equal(("0 / 100", "4"), (ui.EXPText.text, ui.CurrentLevel.text));
-        ui.UpdateEXPBar(500);
+        ui.UpdateEXPBar(530);
         Touch("NPC");
         Assert.Contains("sound Cancel", Run("click Double Shot"));
         Assert.False(GunSystem.instance.DoubleShoot);
         Assert.Contains("Double Shot", Run("show"));
         Run("click Clip Up", "click Clip Up", "click Clip Up", "click Clip Up");
-        Assert.Equal((14, "1"), (GunSystem.instance.ClipSize, ui.CurrentLevel.text));
+        Assert.Equal((14, "1", "30 / 100"), (GunSystem.instance.ClipSize, ui.CurrentLevel.text, ui.EXPText.text));
     }
 
     [Fact]
