@@ -142,8 +142,7 @@ public static class Commands
             Console.WriteLine($"{(enemy.GetComponent<EnemyAI>().isBoss ? "boss" : "enemy")} {enemy.name.Replace("(Clone)", "")} {Place(enemy.transform.position)} health {Build.Get(enemy, "Health")}");
         foreach (var o in Engine.Objects.Where(o => o.activeInHierarchy && (o.tag == "Steps" || o.tag == "NPC")))
             Console.WriteLine($"{(o.tag == "NPC" ? "trader" : "exit")} {Place(o.tag == "NPC" ? o.transform.position : o.transform.position + new Vector3(-1.5f, 0, 1.5f))}");
-        foreach (var o in Engine.Objects.Where(o => o.activeInHierarchy && o.GetComponent<Spoil>() != null))
-            Console.WriteLine($"spoil {Place(o.transform.position)}");
+        foreach (var spoil in Live<Spoil>()) Console.WriteLine($"spoil {Place(spoil.transform.position)}");
         // Floors, walls and the exit stand at a tile's corner; characters and obstacles at its middle.
         var cells = new Dictionary<(int, int), char>();
         void Mark(Vector3 p, char c, bool middle)
