@@ -41,7 +41,7 @@ public class Bullet : MonoBehaviour
         {
             // Every object carrying TargetTag must have a DestructibleObject component for this
             // call to work.
-            collision.gameObject.GetComponent<DestructibleObject>().TakeHit(Damage, transform.position, Vector3.forward);
+            collision.gameObject.GetComponent<DestructibleObject>().TakeHit(Damage, transform.position, transform.forward);
             if (!Penetrating) Destroy(gameObject);
         }
     }
@@ -53,7 +53,7 @@ public class Bullet : MonoBehaviour
         }
         if (other.gameObject.tag == TargetTag)
         {
-            other.gameObject.GetComponent<DestructibleObject>().TakeHit(Damage, transform.position, Vector3.forward);
+            other.gameObject.GetComponent<DestructibleObject>().TakeHit(Damage, transform.position, transform.forward);
             if (!Penetrating) Destroy(gameObject);
         }
 

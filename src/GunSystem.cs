@@ -2,7 +2,7 @@
  * Runs the player's weapon as a single shared instance. Fire is called repeatedly: each failed
  * call adds frame time to a cooldown counter, and a successful call spawns one or two bullets and
  * spends a round. EquipWeapon fills the clip and rebuilds one UI icon per round. Firing hides one
- * icon and reloading shows them all again. ReloadBullets moves rounds from the spare pool into the
+ * icon and reloading shows the loaded ones. ReloadBullets moves rounds from the spare pool into the
  * clip, and SupplyBullets adds to that pool. The name label is reused to show "clip / spare"
  * counts once firing or reloading begins.
  */
@@ -107,10 +107,11 @@ public class GunSystem : MonoBehaviour
             CurrentWeapon = SubWeapon;
             // The counter starts at the full delay, so the swapped-in gun can fire at once.
             invokeTime = CurrentWeapon.GunInvokeTime;
-            // Swaps the two slots; the clip and icons stay as they were, because EquipWeapon is
-            // not called.
+            // Swaps the two slots; the clip stays as it was, because EquipWeapon is not called,
+            // and UpdateUI shows the swapped-in gun's icon and name.
             SubWeapon = MainWeapon;
             MainWeapon = CurrentWeapon;
+            UpdateUI();
         }
     }
     public void EquipWeapon(Gun NewWeapon)
@@ -127,18 +128,18 @@ public class GunSystem : MonoBehaviour
     {
 
 
-        // True when spare rounds are at least ClipSize: clip 10, 3 left, 25 spare gives 18 spare
-        // and 10 loaded.
-        if (BulletsHold - ClipSize > -1)
+        // True when spare rounds fill the clip: clip 10, 3 left, 25 spare gives 18 spare and 10
+        // loaded.
+        if (BulletsHold - ClipSize + BulletsInClip > -1)
         {
             BulletsHold -= ClipSize - BulletsInClip;
             BulletsInClip = ClipSize;
         }
         else
         {
-            // Otherwise the spare count becomes the clip: 5 spare with 3 loaded gives 5 loaded and
-            // 0 spare.
-            BulletsInClip = BulletsHold;
+            // Otherwise every spare round is added to the clip: 5 spare with 3 loaded gives 8
+            // loaded and 0 spare.
+            BulletsInClip += BulletsHold;
             BulletsHold = 0;
         }
         SoundManager.instance.PlaySound(sound);
@@ -171,15 +172,17 @@ public class GunSystem : MonoBehaviour
         if (!reload)
         {
             // Icons are hidden from the front: clip 10 with 9 left hides index 0, and 8 left hides
-            // index 1.
-            Bullets[ClipSize - BulletsInClip - 1].SetActive(false);
+            // index 1. The icon count is used, because Clip Up's icon only comes at the next reload.
+            Bullets[Bullets.Count - BulletsInClip - 1].SetActive(false);
             UpdateBullets();
             return;
         }
-        // A reload shows every icon, whatever count was loaded.
+        // A reload first gives the clip one icon per round of ClipSize.
+        if (Bullets.Count != ClipSize) DisplayBullets(ClipSize);
+        // It shows one icon per loaded round, the empty ones staying hidden at the front.
         for (var i = 0; i < Bullets.Count; i++)
         {
-            Bullets[i].SetActive(true);
+            Bullets[i].SetActive(i >= ClipSize - BulletsInClip);
         }
         UpdateBullets();
     }

@@ -90,10 +90,11 @@ public class LevelGenerate : MonoBehaviour
 
                     iterations = 35;
                     walkLength = 35;
-                    // Every boss walk begins at startPosition; nothing shown sets this back to
-                    // true.
+                    // Every boss walk begins at startPosition; later floors walk from random
+                    // points again.
                     startRandomlyEachIteration = false;
                     BossStage();
+                    startRandomlyEachIteration = true;
                     UserInterface.instance.CurrentFloor.text = "Boss Battle";
                     break;
                 }
@@ -153,11 +154,11 @@ public class LevelGenerate : MonoBehaviour
         // Turns finalStep off before the boss floor is filled.
         finalStep.SetActive(false);
         dougeonVisualizer.PlaceNodes(positions);
-        // Fixes the boss floor at four enemies and stores it in EnemyAmount, the same field battle
-        // floors use.
-        EnemyAmount = 4;
-        dougeonVisualizer.RandomPlaceCharacters(positions, EnemyAmount,false,true);
-        EnemyCounter = EnemyAmount;
+        // Fixes the boss floor at four enemies without touching EnemyAmount, which battle floors
+        // use.
+        var bossEnemyAmount = 4;
+        dougeonVisualizer.RandomPlaceCharacters(positions, bossEnemyAmount,false,true);
+        EnemyCounter = bossEnemyAmount;
     }
 
     protected HashSet<Vector3Int> RunRandomWalk()

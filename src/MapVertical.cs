@@ -88,7 +88,7 @@ public class MapVertical : MonoBehaviour
     /// <summary>
     /// Buttons pair up by index, and the longer side's extras attach to a random button on the
     /// other side. With 2 here and 4 next, next 0 and 1 pair with buttons 0 and 1, and next 2 and 3
-    /// go to button 0. Range(0, 1) always gives 0.
+    /// each go to button 0 or 1.
     /// </summary>
     public void LinkToNext(List<LevelButton> nextStages)
     {
@@ -98,7 +98,7 @@ public class MapVertical : MonoBehaviour
             {
                 if (i >= StageButtons.Count)
                 {
-                    StageButtons[Random.Range(0,StageButtons.Count-1)].GetComponent<LevelButton>().NextStages.Add(nextStages[i]);
+                    StageButtons[Random.Range(0,StageButtons.Count)].GetComponent<LevelButton>().NextStages.Add(nextStages[i]);
                 }
                 else
                 {
@@ -113,7 +113,7 @@ public class MapVertical : MonoBehaviour
                 if (i >= nextStages.Count)
                 {
                     // With 3 buttons here and 1 next, all three lead to next[0].
-                    StageButtons[i].GetComponent<LevelButton>().NextStages.Add(nextStages[Random.Range(0, nextStages.Count - 1)]);
+                    StageButtons[i].GetComponent<LevelButton>().NextStages.Add(nextStages[Random.Range(0, nextStages.Count)]);
                 }
                 else
                 {

@@ -188,8 +188,9 @@ public class PlayerController : MonoBehaviour
     {
         canDash = false;
         isDashing = true;
-        // From idle the dash goes in the facing direction, because the input direction is zero.
-        if(CurrentState == States.Idle)
+        // Standing still (idle or firing) the dash goes in the facing direction, because the input
+        // direction is zero.
+        if(direction == Vector3.zero)
         {
             rigidbody.velocity = transform.forward * dashingPower;
         }

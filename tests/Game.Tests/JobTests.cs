@@ -125,6 +125,9 @@ public class JobTests
         Run("wait 0.3");
         Assert.False(ThePlayer.GetComponent<TrailRenderer>().emitting);
         Assert.True(ThePlayer.transform.position.x - before.x > 1);
+        before = ThePlayer.transform.position;
+        Run("wait 1", "hold Mouse0+Space 0.3");
+        Assert.True(ThePlayer.transform.position.x - before.x > 1);
         Run("scroll 1", "wait 0.05");
         Assert.Equal(13, One<CameraController>().transform.position.y, 3);
     }
@@ -293,6 +296,8 @@ public class JobTests
         Assert.DoesNotContain("Double Shot", Run("show"));
         Run("click Leave");
         Assert.Equal((1f, false), (Time.timeScale, UserInterface.instance.TradeMenu.activeSelf));
+        Assert.DoesNotContain("error:", Run("hold Mouse0 4", "press R"));
+        Assert.Equal(11, Children(GunSystem.instance.ClipState).Count(i => i.activeSelf));
     }
 
     [Fact]

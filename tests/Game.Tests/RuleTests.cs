@@ -74,8 +74,12 @@ public class RuleTests
         GunSystem.instance.BulletsHold = 5;
         Run("press R");
         Assert.Equal("5 / 0", GunSystem.instance.GunName.text);
+        GunSystem.instance.BulletsHold = 3;
         Run("press R");
-        Assert.Equal("0 / 0", GunSystem.instance.GunName.text);
+        Assert.Equal("8 / 0", GunSystem.instance.GunName.text);
+        GunSystem.instance.BulletsHold = 5;
+        Run("press R");
+        Assert.Equal("10 / 3", GunSystem.instance.GunName.text);
     }
 
     [Fact]
@@ -119,7 +123,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void StagesLinkByIndexAndTheLongerSidesExtrasGoToTheOtherSidesFirst()
+    public void StagesLinkByIndexAndEachOfTheLongerSidesExtrasLinksOnce()
     {
         Start();
         List<LevelButton> Column(int count) => Enumerable.Range(0, count).Select(_ => Object.Instantiate(Assets.StageButton).GetComponent<LevelButton>()).ToList();
@@ -127,8 +131,8 @@ public class RuleTests
         var next = Column(4);
         here.StageButtons = Column(2);
         here.LinkToNext(next);
-        Assert.Equal(new[] { next[0], next[2], next[3] }, here.StageButtons[0].NextStages);
-        Assert.Equal(new[] { next[1] }, here.StageButtons[1].NextStages);
+        Assert.Equal(new[] { next[0], next[1] }, here.StageButtons.Select(b => b.NextStages[0]));
+        Assert.Equal(next, here.StageButtons.SelectMany(b => b.NextStages).OrderBy(next.IndexOf));
         next = Column(1);
         here.StageButtons = Column(3);
         here.LinkToNext(next);
