@@ -16,7 +16,7 @@ public class GunSystem : MonoBehaviour
     public static GunSystem instance;
 
     /// <summary>
-    /// Not read by the code shown.
+    /// Not read by any script.
     /// </summary>
     public float CooldownTime;
 
