@@ -102,12 +102,10 @@ public class DougeonVisualizer : MonoBehaviour
 
     public List<Vector3> RandomPlaceSpcialObjects(List<Vector3> positions, int amount)
     {
-        // tmp refers to the caller's list, not a copy, so removing the exit tile also changes the
-        // list that was passed in.
-        List<Vector3> tmp = positions;
+        // Removing the exit tile changes the caller's list too, as it is not copied.
         Vector3 exitPos = positions[UnityEngine.Random.Range(0, positions.Count)];
         LevelGenerate.instance.finalStep = CreateSingle(Vector3Int.CeilToInt(exitPos), Exit, Enviroment, EnviromentsList, Vector3.zero);
-        tmp.Remove(exitPos);
+        positions.Remove(exitPos);
         
         for (int i = 0; i < amount; i++ )
         {
@@ -117,7 +115,7 @@ public class DougeonVisualizer : MonoBehaviour
             CreateSingle(Vector3Int.CeilToInt(emptyPos), Obstcales, Enviroment, EnviromentsList, new Vector3(-1.5f, 0f, 1.5f));
         }
         
-        return tmp;
+        return positions;
     }
     void CreateEnviroments(IEnumerable<Vector3Int> positions, GameObject prefab)
     {
