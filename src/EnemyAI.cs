@@ -102,8 +102,8 @@ public class EnemyAI : Pathfinder
             }
         }
 
-        // Seeds the path with one entry, so Attack can read its last element before any search has
-        // run.
+        // Seeds the path with one entry, so ReplanPath can read its last element before any
+        // search has run.
         currentPath.Add(currentNodeIndex);
 
         player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
@@ -155,7 +155,7 @@ public class EnemyAI : Pathfinder
             moveSpeed = initalSpeed;
             if (wayBlocked)
             {
-                Attack();
+                ReplanPath();
             }
 
             // Attacks need both a clear line and a distance below AttackRange.
@@ -232,7 +232,7 @@ public class EnemyAI : Pathfinder
     }
 
 
-    private void Attack()
+    private void ReplanPath()
     {
         // Searches again only when the player's node is not the current goal, and the enemy is not
         // already at that node.
